@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class SubmarineButton : MonoBehaviour
+{
+    public void submarineButton()
+    {
+        SceneManager.LoadScene("Submarine");
+    }
+}
