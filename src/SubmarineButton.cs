@@ -5,6 +5,7 @@ public class SubmarineButton : MonoBehaviour
 {
     public void submarineButton()
     {
+        SnakeTails.activeMode = 2;
         SceneManager.LoadScene("Submarine");
     }
 }
