@@ -3,6 +3,7 @@
 // keyboard and the buttons, and prints what the screen shows as text.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -57,8 +58,8 @@ public static class Program
             case "space":
                 Step(words[0]);
                 break;
-            case "wait":
-                for (var frames = Math.Ceiling(float.Parse(arg) / Engine.frameTime - 0.001); frames > 0; frames--)
+            case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds):
+                for (var frames = Engine.Frames(seconds); frames > 0; frames--)
                 {
                     Step(null);
                 }

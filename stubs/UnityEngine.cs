@@ -281,7 +281,7 @@ namespace UnityEngine
     // The frame loop that the host drives, one frame of 0.02 s a call.
     public static class Engine
     {
-        public const float frameTime = 0.02f;
+        const float frameTime = 0.02f;
         public static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> destroyed = new List<Object>();
         static readonly List<(IEnumerator routine, int frame)> coroutines = new List<(IEnumerator, int)>();
@@ -373,8 +373,14 @@ namespace UnityEngine
             if (routine.MoveNext())
             {
                 var seconds = (routine.Current as WaitForSeconds)?.seconds ?? 0;
-                coroutines.Add((routine, frame + Math.Max(1, (int)Math.Ceiling(seconds / frameTime - 0.001))));
+                coroutines.Add((routine, frame + Math.Max(1, Frames(seconds))));
             }
+        }
+
+        // How many frames make that much game time.
+        public static int Frames(float seconds)
+        {
+            return (int)Math.Ceiling(seconds / frameTime - 0.001);
         }
 
         // Calls an engine message or a button: a method found by name, as Unity does; an exception is logged.
