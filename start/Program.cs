@@ -156,10 +156,7 @@ public static class Program
     // Prefabs are not live: they leave the scene with their children.
     static GameObject Prefab(GameObject prefab)
     {
-        foreach (var part in prefab.GetComponentsInChildren<Transform>())
-        {
-            Engine.objects.Remove(part.gameObject);
-        }
+        Engine.Remove(prefab);
         return prefab;
     }
 

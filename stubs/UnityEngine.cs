@@ -348,10 +348,7 @@ namespace UnityEngine
                 else if (obj is GameObject gameObject)
                 {
                     gameObject.transform.parent = null;
-                    foreach (var part in gameObject.GetComponentsInChildren<Transform>())
-                    {
-                        objects.Remove(part.gameObject);
-                    }
+                    Remove(gameObject);
                 }
             }
             destroyed.Clear();
@@ -374,6 +371,15 @@ namespace UnityEngine
             {
                 var seconds = (routine.Current as WaitForSeconds)?.seconds ?? 0;
                 coroutines.Add((routine, frame + Math.Max(1, Frames(seconds))));
+            }
+        }
+
+        // Takes an object and its children out of the scene.
+        public static void Remove(GameObject gameObject)
+        {
+            foreach (var part in gameObject.GetComponentsInChildren<Transform>())
+            {
+                objects.Remove(part.gameObject);
             }
         }
 
