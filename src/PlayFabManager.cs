@@ -207,7 +207,7 @@ public class PlayFabManager : MonoBehaviour
         {
             StatisticName = ("Submarine"),
             StartPosition = 0,
-            MaxResultsCount = 2
+            MaxResultsCount = 3
         };
         PlayFabClientAPI.GetLeaderboard(request, OnSubmarinePermCheck, OnError);
     }
@@ -245,7 +245,7 @@ public class PlayFabManager : MonoBehaviour
         {
             StatisticName = "AppleScore",
             StartPosition = 0,
-            MaxResultsCount = 2
+            MaxResultsCount = 3
         };
         PlayFabClientAPI.GetLeaderboard(request, OnPermsCheck, OnError);
     }
@@ -352,7 +352,7 @@ public class PlayFabManager : MonoBehaviour
         {
             StatisticName = "FastMode",
             StartPosition = 0,
-            MaxResultsCount = 2
+            MaxResultsCount = 3
         };
         PlayFabClientAPI.GetLeaderboard(request, OnFMPermsCheck, OnError);
     }
