@@ -205,7 +205,7 @@ public class PlayFabManager : MonoBehaviour
     {
         var request = new GetLeaderboardRequest
         {
-            StatisticName = ("Submarine"),
+            StatisticName = "Submarine",
             StartPosition = 0,
             MaxResultsCount = 3
         };
