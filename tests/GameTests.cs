@@ -236,11 +236,9 @@ public class GameTests
         Do("click GetPerms", "click GetSubmarinePerm", "click GetFMPerms");
         Assert.False(PlayFabManager.goldUnlocked || PlayFabManager.silverUnlocked || PlayFabManager.bronzeUnlocked);
         // Third on every board: bronze alone.
-        var third = "{\"CustomId\":\"" + device + "\",\"PlayFabId\":\"A\",\"Statistics\":{\"AppleScore\":1,\"Submarine\":1,\"FastMode\":1}}";
-        foreach (var id in new[] { "T", "S" })
-        {
-            third += ",{\"PlayFabId\":\"" + id + "\",\"Statistics\":{\"AppleScore\":9,\"Submarine\":9,\"FastMode\":9}}";
-        }
+        var third = "{\"CustomId\":\"" + device + "\",\"PlayFabId\":\"A\",\"Statistics\":{\"AppleScore\":1,\"Submarine\":1,\"FastMode\":1}},"
+            + "{\"PlayFabId\":\"T\",\"Statistics\":{\"AppleScore\":9,\"Submarine\":9,\"FastMode\":9}},"
+            + "{\"PlayFabId\":\"S\",\"Statistics\":{\"AppleScore\":9,\"Submarine\":9,\"FastMode\":9}}";
         foreach (var perm in new[] { "GetPerms", "GetSubmarinePerm", "GetFMPerms" })
         {
             Boot(players: third);
